@@ -104,13 +104,11 @@ public class PlayerMovement : MonoBehaviour
         if (Input.GetKeyDown(KeyCode.Escape))
             StartCoroutine(Finish());
 
-        // Bumping the count to 11 makes this branch run once instead of restarting Finish every
-        // frame.
-        if (Orbs.orbs == 10)
+        // The win screen, once shown, keeps this branch from restarting Finish every frame.
+        if (Orbs.orbs == 10 && !win.activeSelf)
         {
             win.SetActive(true);
             StartCoroutine(Finish());
-            Orbs.orbs = 11;
         }
 
         orbsCounter.text = " Orbs: " + Orbs.orbs.ToString();
@@ -125,7 +123,9 @@ public class PlayerMovement : MonoBehaviour
         f_hor = Input.GetAxis("Horizontal") * moveSpeed;
         f_ver = Input.GetAxis("Vertical") * moveSpeed;
 
-        controller.AddForce(f_hor, 0, f_ver);
+        // Update runs once a frame and each call pushes for a physics step, so scale by the frame's
+        // share of a step to keep the speed the same at any frame rate.
+        controller.AddForce(f_hor * Time.deltaTime / Time.fixedDeltaTime, 0, f_ver * Time.deltaTime / Time.fixedDeltaTime);
         
         if(inLift)
         {
@@ -165,7 +165,7 @@ public class PlayerMovement : MonoBehaviour
             if (Input.GetKeyDown(KeyCode.R) && isGrounded)
             {
                 gameObject.transform.position = new Vector3(gameObject.transform.position.x, gameObject.transform.position.y + 1, gameObject.transform.position.z);
-                gameObject.transform.rotation = new Quaternion(0, 0, 0, 0);
+                gameObject.transform.rotation = Quaternion.identity;
                 isGrounded = false;
             }
 
@@ -281,6 +281,9 @@ public class PlayerMovement : MonoBehaviour
     // kills player, instantiates death visual, and disables MeshRenderer used for player mat, so player can't walk around anymore
     public System.Collections.IEnumerator Finish()
     {
+        // A player already finished (renderer off) stays with the first run.
+        if (!gameObject.GetComponent<MeshRenderer>().enabled)
+            yield break;
         cameraObj.transform.position = gameObject.transform.position + camRelative;
         Instantiate(deathPrefab, gameObject.transform.position, Quaternion.identity);
         gameObject.GetComponent<MeshRenderer>().enabled = false;

@@ -108,7 +108,7 @@ public class RequireComponent : Attribute
 
 public static class Time
 {
-    public static float time, deltaTime;
+    public static float time, deltaTime, fixedDeltaTime = 0.02f;
 }
 
 public enum KeyCode { Escape, UpArrow, DownArrow, R, Space }
@@ -273,7 +273,8 @@ public class Rigidbody : Component
     public Vector3 velocity;
     public float mass = 1;
 
-    public void AddForce(float x, float y, float z) => velocity += new Vector3(x, y, z) * (Time.deltaTime / mass);
+    // Each call pushes for one physics step, however many frames that step spans.
+    public void AddForce(float x, float y, float z) => velocity += new Vector3(x, y, z) * (Time.fixedDeltaTime / mass);
 }
 
 public class Collider : Component { }

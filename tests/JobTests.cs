@@ -124,6 +124,14 @@ public class JobTests
         var position = GameObject.Find("player").transform.position;
         Assert.True(position.x > 0);
         Assert.Equal(0, position.z);
+        // Frames of 0.01 s roll it as fast.
+        var body = GameObject.Find("player").GetComponent<Rigidbody>();
+        float speed = body.velocity.x;
+        Game.Start();
+        Play("click menu LoadLevel 1", "wait 4.1", "axis Horizontal 1");
+        for (int frame = 0; frame < 50; frame++)
+            Engine.Frame(0.01f);
+        Assert.Equal(speed, GameObject.Find("player").GetComponent<Rigidbody>().velocity.x, 0.01);
     }
 
     [Fact]
