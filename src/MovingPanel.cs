@@ -7,6 +7,5 @@ public class MovingPanel : MonoBehaviour {
         // Flips the current "out" flag, so each call toggles the panel between its two animator
         // states.
         gameObject.GetComponent<Animator>().SetBool("out", !gameObject.GetComponent<Animator>().GetBool("out"));
-        return;
     }
 }
