@@ -7,11 +7,11 @@ using Xunit;
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 /// <summary>
-/// One test a job of ../shared/JOBS.md, played through the start's scenes and commands.
+/// One test for each thing the game does, played through the start's scenes and commands.
 /// </summary>
-public class JobTests
+public class GameTests
 {
-    public JobTests()
+    public GameTests()
     {
         Game.Start();
     }
